@@ -197,12 +197,14 @@ public class GameTests
 	{
 		Engine.Load("Scene_Test");
 		Run(1);
-		IEnumerable<bool> fields = Engine.Objects.Where(o => o.name == "ForceField").Select(o => o.GetComponent<MeshRenderer>().enabled);
-		Assert.Equal(new[] { false, false }, fields);
 		AudioReverbZone reverb = Get<AudioReverbZone>("Main Camera");
 		Transform tunnel = Spawn(g => g.PrefabTunnel1, 0, -0.5f, 5);
 		Transform item = Spawn(g => g.PrefabItemWAV, 5, 1.5f, 50);
+		// In the right lane, 3 units from the right wall's field.
+		Player.position = new Vector3(5, 0.5f, 0);
 		Run(1);
+		IEnumerable<bool> fields = Engine.Objects.Where(o => o.name == "ForceField").Select(o => o.GetComponent<MeshRenderer>().enabled);
+		Assert.Equal(new[] { false, false }, fields);
 		Assert.True(reverb.enabled);
 		Assert.Equal(-1, (item.rotation * new Vector3(0, 0, 1)).z, 4);
 
